@@ -1,0 +1,41 @@
+using System.ComponentModel;
+
+/// <summary>
+/// Request with no payload and up to two reply bytes; only the first reply byte is the port number.
+/// </summary>
+internal class CNvramGetOutputPort : CCustomerCmd {
+
+	/// <summary>
+	/// Constructor/Destructor
+	/// </summary>
+	public CNvramGetOutputPort() :
+		base("[Lornerex] Get Output Port Number",
+			0xA2,
+			0,
+			2) {
+
+		Support[DEVICE.ENTROPIC] = 0x00000008;
+		Support[DEVICE.BROADCOM] = 0x000D0000;
+	}
+
+	/// <summary>
+	/// Properties
+	/// </summary>
+	[Category("Response")]
+	public int Port {
+		get {
+			// Reads 0 before any reply arrives, which cannot be told apart from a real zero.
+			return (m_rcv != null ? m_rcv[0] : 0);
+		}
+    }
+
+	/// <summary>
+	/// Utils
+	/// </summary>
+	public static new CNvramGetOutputPort probe(byte[] data) {
+
+		CNvramGetOutputPort cmd = new CNvramGetOutputPort();
+
+		return (cmd.compare(data) ? cmd : null);
+	}
+}
