@@ -150,7 +150,7 @@ public abstract class CDevice : CList
     #endregion
     #region LNB_LO[band] (not exported)
     public int get_LNB_LO(BAND band) {
-        return get_Lnb(InputSrc.Lnb).Lo[(int)band];
+        return get_Lnb(InputSrc.Lnb).Lo[band];
     }
     #endregion
     #region InputPort
@@ -212,7 +212,7 @@ public abstract class CDevice : CList
     #endregion
     #region STB_LO[band] (not exported)
     public int get_STB_LO(BAND band) {
-        return m_properties.STB_lo[(int)band];
+        return m_properties.STB_lo[band];
     }
     #endregion
     #region Individual Power (not exported)
@@ -519,7 +519,7 @@ public abstract class CDevice : CList
         int source;
 
         switch (file.ext) {
-        case CPopUp.EXT.INI :
+        case CPopUp.EXT.TXT :
             source = generate(file.name);
             break;
         case CPopUp.EXT.BIN : {

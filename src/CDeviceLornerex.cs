@@ -375,13 +375,13 @@ public class CDeviceLornerex : CDevice
         m_db[index] = value;
     }
 
-    public override CDevice.POSITION get_Position(int index)
+    public override POSITION get_Position(int index)
     {
         if (index >= CDbLornerex.UB_MAX)
         {
             return base.get_Position(index);
         }
-        return (CDevice.POSITION)m_db.get_odu_freqx_pos(index);
+        return (POSITION)m_db.get_odu_freqx_pos(index);
     }
 
     public override void set_Position(int index, POSITION value)
@@ -393,24 +393,22 @@ public class CDeviceLornerex : CDevice
         m_db.set_odu_freqx_pos(index, value);
     }
 
-    public override CDevice.POLARIZATION this[int index]
+    public override POLARIZATION get_Polarization(int index)
     {
-        get
+        if (index >= CDbLornerex.UB_MAX)
         {
-            if (index >= CDbLornerex.UB_MAX)
-            {
-                return base[index];
-            }
-            return (CDevice.POLARIZATION)m_db.get_odu_freqx_polarity(index);
+            return base.get_Polarization(index);
         }
-        set
+        return (POLARIZATION)m_db.get_odu_freqx_polarity(index);
+    }
+
+    public override void set_Polarization(int index, POLARIZATION value)
+    {
+        if (index >= CDbLornerex.UB_MAX)
         {
-            if (index >= CDbLornerex.UB_MAX)
-            {
-                return;
-            }
-            m_db.set_odu_freqx_polarity(index, value);
+            return;
         }
+        m_db.set_odu_freqx_polarity(index, value);
     }
 
     private bool probe(CDbLornerex db)
@@ -475,7 +473,7 @@ public class CDeviceLornerex : CDevice
             System.Console.WriteLine("Invalid DB");
             return -1;
         }
-        CDeviceLornerex.Input input = check_mapping(db);
+        Input input = check_mapping(db);
         if (input == null)
         {
             //Message a wideband on a quattro or a quatro on a wideband
@@ -974,7 +972,7 @@ public class CDeviceLornerex : CDevice
         // input A, 10700.
         if (get_Transponder(ub) < 10700 || get_Transponder(ub) >= 12900)
         {
-            this[ub] = POLARIZATION.VERTICAL;
+            set_Polarization(ub, POLARIZATION.VERTICAL);
             set_Position(ub, POSITION.A);
             set_Transponder(ub, 10700);
         }

@@ -24,10 +24,10 @@ public class CDeviceMaxlinear : CDevice
 
 		m_db.Configuration_Version = 0x01000000;
 
-		m_db.set_STB_LO_Freq(CDevice.BAND.LOW, get_STB_LO(CDevice.BAND.LOW));
-		m_db.set_STB_LO_Freq(CDevice.BAND.HIGH, get_STB_LO(CDevice.BAND.HIGH));
-		m_db.set_LNB_LO_Freq(CDevice.BAND.LOW, get_LNB_LO(CDevice.BAND.LOW));
-		m_db.set_LNB_LO_Freq(CDevice.BAND.HIGH, get_LNB_LO(CDevice.BAND.HIGH));
+		m_db.set_STB_LO_Freq(BAND.LOW, get_STB_LO(BAND.LOW));
+		m_db.set_STB_LO_Freq(BAND.HIGH, get_STB_LO(BAND.HIGH));
+		m_db.set_LNB_LO_Freq(BAND.LOW, get_LNB_LO(BAND.LOW));
+		m_db.set_LNB_LO_Freq(BAND.HIGH, get_LNB_LO(BAND.HIGH));
 
 		m_db.GRID_UB_SpectralInv = 0;
 
@@ -163,12 +163,12 @@ public class CDeviceMaxlinear : CDevice
 			// Values from 11700 up are treated as high band; the LO of that band is subtracted
 			// before storing, and the port is then re-derived so that its band bit agrees with the
 			// frequency.
-			CDevice.BAND band = (value >= 11700) ? CDevice.BAND.HIGH : CDevice.BAND.LOW;
+			BAND band = (value >= 11700) ? BAND.HIGH : BAND.LOW;
 			m_db.set_FixedGrid_Input_Freq(index, value - m_db.get_LNB_LO_Freq(band));
 			set_Port(index, getInputPort(get_Position(index), get_Polarization(index), band));
 		}
 	}
-	public override CDevice.POSITION get_Position(int index)
+	public override POSITION get_Position(int index)
 	{
 		int port = get_Port(index);
 
@@ -178,12 +178,12 @@ public class CDeviceMaxlinear : CDevice
 		// band. A port that is not in the mapping falls back to the base class values.
 		return ((port & 4) != 0) ? POSITION.B : POSITION.A;
 	}
-	public override void set_Position(int index, CDevice.POSITION value)
+	public override void set_Position(int index, POSITION value)
 	{
         if (index < 24)
             set_Port(index, getInputPort(value, get_Polarization(index), this[index]));
     }
-	public override CDevice.POLARIZATION get_Polarization(int index)
+	public override POLARIZATION get_Polarization(int index)
 	{
 		int port = get_Port(index);
 
@@ -191,7 +191,7 @@ public class CDeviceMaxlinear : CDevice
 
 		return ((port & 2) != 0) ? POLARIZATION.HORIZONTAL : POLARIZATION.VERTICAL;
 	}
-	public override void set_Polarization(int index, CDevice.POLARIZATION value)
+	public override void set_Polarization(int index, POLARIZATION value)
 	{
 		set_Port(index, getInputPort(get_Position(index), value, this[index]));
 	}
@@ -203,7 +203,7 @@ public class CDeviceMaxlinear : CDevice
 		if (index > 7)
 			if (get_EN50494(index)) return ("Standard EN50494 can be used for UB[1-8] only");
 
-		return base[index];
+		return base.get_Error(index);
 	}
 
 	public override bool probe(ProbeData pd)
@@ -288,10 +288,10 @@ public class CDeviceMaxlinear : CDevice
         sw.WriteLine("             ; 4 : Fixed Grid Static Output");
         sw.WriteLine("");
         // Frequencies are held in MHz and written in kHz; for example, 9750 is written as 9750000.
-        sw.WriteLine("STB_LO_LowBandFreq                 {0,8} ; LO frequency(KHz) set for low band in the STB", (m_db.get_STB_LO_Freq(CDevice.BAND.LOW) * 1000));
-        sw.WriteLine("STB_LO_HighBandFreq                {0,8} ; LO frequency(KHz) set for High band in the STB", (m_db.get_STB_LO_Freq(CDevice.BAND.HIGH) * 1000));
-        sw.WriteLine("LNB_LO_LowBandFreq                 {0,8} ; LO frequency(KHz) set the low band in the LNB", (m_db.get_LNB_LO_Freq(CDevice.BAND.LOW) * 1000));
-        sw.WriteLine("LNB_LO_HighBandFreq                {0,8} ; LO frequency(KHz) set the High band in the LNB", (m_db.get_LNB_LO_Freq(CDevice.BAND.HIGH) * 1000));
+        sw.WriteLine("STB_LO_LowBandFreq                 {0,8} ; LO frequency(KHz) set for low band in the STB", (m_db.get_STB_LO_Freq(BAND.LOW) * 1000));
+        sw.WriteLine("STB_LO_HighBandFreq                {0,8} ; LO frequency(KHz) set for High band in the STB", (m_db.get_STB_LO_Freq(BAND.HIGH) * 1000));
+        sw.WriteLine("LNB_LO_LowBandFreq                 {0,8} ; LO frequency(KHz) set the low band in the LNB", (m_db.get_LNB_LO_Freq(BAND.LOW) * 1000));
+        sw.WriteLine("LNB_LO_HighBandFreq                {0,8} ; LO frequency(KHz) set the High band in the LNB", (m_db.get_LNB_LO_Freq(BAND.HIGH) * 1000));
         sw.WriteLine("");
         sw.WriteLine("; Grid has to be in ascending order of frequency");
         sw.Write("GRID_UB_Freq_kHz                 {{{0,11}", (m_db.get_GRID_UB_Freq(0) * 1000));
@@ -401,12 +401,12 @@ public class CDeviceMaxlinear : CDevice
 	}
 	
 	[System.Runtime.CompilerServices.IndexerName("Band")]
-	private CDevice.BAND this[int index]
+	private BAND this[int index]
 	{
 		get
 		{
 			int port = get_Port(index);
-			return ((port >= 0) && ((port & 1) != 0)) ? CDevice.BAND.HIGH : CDevice.BAND.LOW;
+			return ((port >= 0) && ((port & 1) != 0)) ? BAND.HIGH : BAND.LOW;
 		}
 	}
 
@@ -476,8 +476,8 @@ public class CDeviceMaxlinear : CDevice
 		{
 			m_db.set_FixedGrid_Input_Port(ub, m_db[0]);
 			set_Transponder(ub, 10700);
-			set_Polarization(ub, CDevice.POLARIZATION.VERTICAL);
-			set_Position(ub, CDevice.POSITION.A);
+			set_Polarization(ub, POLARIZATION.VERTICAL);
+			set_Position(ub, POSITION.A);
 		}
 	}
 }

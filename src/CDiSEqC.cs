@@ -710,7 +710,7 @@ public class CDiSEqC
 		// Four frame types per standard: power off or channel change, each with or without PIN.
 		if (!ub.used) {
 			if (ub.pin == 0) {
-				if (ub.standard == STANDARD.UNICABLE_I) {
+				if (ub.standard == UserBand.STANDARD.EN50494) {
 					filter = new CFramePowerOffI( ub );
 				}
 				else {
@@ -718,7 +718,7 @@ public class CDiSEqC
 				}
 			}
 			else {
-				if (ub.standard == STANDARD.UNICABLE_I) {
+				if (ub.standard == UserBand.STANDARD.EN50494) {
 					filter = new CFramePowerOffPinI( ub );
 				}
 				else {
@@ -728,7 +728,7 @@ public class CDiSEqC
 		}
 		else {
 			if (ub.pin == 0) {
-				if (ub.standard == STANDARD.UNICABLE_I) {
+				if (ub.standard == UserBand.STANDARD.EN50494) {
 					filter = new CFrameChannelChangeI( ub );
 				}
 				else {
@@ -736,7 +736,7 @@ public class CDiSEqC
 				}
 			}
 			else {
-				if (ub.standard == STANDARD.UNICABLE_I) {
+				if (ub.standard == UserBand.STANDARD.EN50494) {
 					filter = new CFrameChannelChangePinI( ub );
 				}
 				else {

@@ -6,7 +6,7 @@ internal class CMxlConfigFooter : CMaxlinearFilter {
 	public CMxlConfigFooter() :
 		base("Config Footer", 0xA6, 1, 0) {
 
-		m_type |= TYPE.POLL;
+		m_type |= (uint)TYPE.CLOSE;
 		m_term = true;
 	}
 

@@ -6,7 +6,7 @@ internal class CMxlConfigHeader : CMaxlinearFilter {
 	public CMxlConfigHeader(byte[] data) :
 		base("Config Header", 0xA4, 7, 0) {
 
-		m_type |= TYPE.ANSWER;
+		m_type |= (uint)TYPE.OPEN;
 		m_init = true;
 
 		ushort sum = 0;

@@ -8,7 +8,7 @@ internal class CMxlConfigWrite : CMaxlinearFilter {
 	public CMxlConfigWrite(byte[] data, int offset) :
 		base("Config Write", 0xA5, 0x20, 0) {
 
-		m_type |= TYPE.DATA_TX;
+		m_type |= (uint)TYPE.WRITE;
 
 		int length = data.Length - offset;
 

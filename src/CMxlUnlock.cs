@@ -6,7 +6,7 @@ internal class CMxlUnlock : CCustomerCmd {
 			0) {
 
 		// Marked as timeout-driven in addition to its base type flags.
-		m_type |= TYPE.TIMEOUT;
+		m_type |= (uint)TYPE.PASSWORD;
 
 		// Byte 1 is set directly before the payload bytes are applied.
 		m_send[1] = 0x55;

@@ -8,7 +8,7 @@ internal class CNvramConfirm : CNvramFilter {
 		Support[DEVICE.ENTROPIC] = 0x00000009;
 		Support[DEVICE.BROADCOM] = 0x000A0000;
 
-		m_type |= TYPE.POLL;
+		m_type |= (uint)TYPE.CLOSE;
 		m_term = true;
 
 		// Only the low 24 bits are sent; 0x012345 becomes 0x01, 0x23, 0x45.

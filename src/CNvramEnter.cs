@@ -7,7 +7,7 @@ internal class CNvramEnter : CNvramFilter {
 	protected CNvramEnter(string name, byte mode, int offset) : 
 		base(name, 0x7F, mode, 5, 0) {
 
-		m_type |= TYPE.ANSWER;
+		m_type |= (uint)TYPE.OPEN;
 		m_init = true;
 
 		Offset = offset;

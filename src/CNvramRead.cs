@@ -10,7 +10,7 @@ internal class CNvramRead : CNvramFilter {
 		Support[DEVICE.ENTROPIC] = 0x00000007;
 		Support[DEVICE.BROADCOM] = 0x000A0000;
 
-		m_type |= TYPE.DATA_RX;
+		m_type |= (uint)TYPE.READ;
 		Count = 0x10;
 	}
 

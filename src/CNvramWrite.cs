@@ -11,7 +11,7 @@ internal class CNvramWrite : CNvramFilter {
 		Support[DEVICE.ENTROPIC] = 0x00000009;
 		Support[DEVICE.BROADCOM] = 0x000A0000;
 
-		m_type |= TYPE.DATA_TX;
+		m_type |= (uint)TYPE.WRITE;
 
 		int length = data.Length - offset;
 

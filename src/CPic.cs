@@ -21,7 +21,7 @@ public partial class CPic : IDisposable
     }
 
     /// <summary>
-    /// Reports whether the log window is showing; the setter ignores its value.
+    /// Shows or hides the log window, and reports whether it is showing.
     /// </summary>
     public bool Console
     {
@@ -35,6 +35,14 @@ public partial class CPic : IDisposable
         }
         set
         {
+            if (value)
+            {
+                m_log.Show();
+            }
+            else
+            {
+                m_log.Hide();
+            }
         }
     }
 

@@ -74,7 +74,7 @@ public class CRle {
 		int wi = 0;
 		int b = 0;
 		int q = -1;
-		int n = 0;
+		int n = -1;
 		byte[] buf = null;
 
 
@@ -110,7 +110,7 @@ public class CRle {
 						if( n == 255 ) {
 
 							// write encoded data
-							buf[wi] = (byte)n; wi++;
+							buf[wi] = (byte)n; wi++; n = -1;
 
 							// check encoded buffer overflow
 							if( wi >= data.Length )
@@ -129,19 +129,19 @@ public class CRle {
 						buf[wi] = (byte)b; wi++;
 
 						// reset state
-						n = 0;
+						n = -1;
 						q = b;
 						break;
 					}
 				}
 			} else {
-				n = 0;
+				n = -1;
 				q = b;
 			}
 		}
 
-		// write last run
-		if( n != 0 ) {
+		// write the count of a run still open, even a count of 0
+		if( n >= 0 ) {
 			buf[wi] = (byte)n; wi++;
 		}
 

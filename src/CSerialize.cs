@@ -38,4 +38,20 @@ public class CSerialize
 
         return @out;
     }
+
+    /// <summary>
+    /// Returns a new array with the byte order of each word reversed; 0x01020304 gives 0x04030201.
+    /// </summary>
+    public static int[] swap(int[] @in)
+    {
+        int[] @out = new int[@in.Length];
+
+        for (int i = 0; i < @in.Length; ++i)
+        {
+            uint v = (uint)@in[i];
+            @out[i] = (int)((v >> 24) | ((v >> 8) & 0xFF00) | ((v << 8) & 0xFF0000) | (v << 24));
+        }
+
+        return @out;
+    }
 }

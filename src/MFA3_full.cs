@@ -399,11 +399,11 @@
                                 break;
                             
                             case global::GET.VOLTAGES:
-                                picStatus = CStringConverter.yp(m_pic.Voltages);
+                                picStatus = CStringConverter.ToReal(m_pic.Voltages);
                                 break;
                             
                             case global::GET.TIMINGS:
-                                picStatus = CStringConverter.yo(m_pic.Timings);
+                                picStatus = CStringConverter.ToDec(m_pic.Timings);
                                 break;
                                 
                         }
@@ -599,7 +599,7 @@
                 break;
                 
                 case Node.TYPE.PIC_TIMINGS:
-                    str = "Set Timings " + CStringConverter.yo(m_timings);
+                    str = "Set Timings " + CStringConverter.ToDec(m_timings);
                 break;
                 
                 case Node.TYPE.DISEQC_FRAME:
@@ -1246,7 +1246,9 @@
         CMD_DISEQC_1_x = 0x33,
         CMD_DISEQC_2_0 = 0x34,
         CMD_DISEQC_1_x_NO_TOGGLING = 0x35,
-        CMD_DISEQC_2_0_NO_TOGGLING = 0x36
+        CMD_DISEQC_2_0_NO_TOGGLING = 0x36,
+        CMD_DISEQC_BURST = 0x37,
+        CMD_DISEQC_BURST_NC = 0x38
     }
 
     public enum COMPRESSION
@@ -1266,7 +1268,8 @@
     {
         EEPROM_I2C = 0,
         EEPROM_EMULATED = 1,
-        EEPROM_PIC = 2
+        EEPROM_PIC = 2,
+        EEPROM_EXTERNAL = 3
     }
 
     public enum FAMILY
