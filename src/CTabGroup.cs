@@ -175,7 +175,7 @@ public partial class CTabGroup: ICtxMenu
         m_dataGridView.CurrentCellDirtyStateChanged -= new EventHandler(this.onCurrentCellDirtyStateChanged);
 
         m_column_text_channel.Visible = true;
-        m_column_combo_standard.Visible = (dev.Mode == CDevice.MODE.Tuning);
+        m_column_combo_standard.Visible = (dev.Mode == CDevice.MODE.Unicable);
         m_column_text_EN50494.Visible = false;
         m_column_text_EN50607.Visible = false;
         m_column_combo_ub_map.Visible = false;
@@ -185,7 +185,7 @@ public partial class CTabGroup: ICtxMenu
         m_column_combo_position.Visible = ((dev.Mode == CDevice.MODE.Static) && dev.SupportSwitchPosition);
         m_column_combo_bandwidth.Visible = dev.IndividualBandwidth;
         m_column_combo_power.Visible = dev.IndividualPower;
-        m_column_combo_pin.Visible = (dev.Mode == CDevice.MODE.Tuning);
+        m_column_combo_pin.Visible = (dev.Mode == CDevice.MODE.Unicable);
         m_column_image_valid.Visible = true;
 
         for (int i = 0; i < 32; i++)
@@ -237,8 +237,8 @@ public partial class CTabGroup: ICtxMenu
         }
 
         {
-            m_column_text_EN50607.Visible = ((dev.Mode == CDevice.MODE.Tuning) && (mask == 0));
-            m_column_combo_ub_map.Visible = ((dev.Mode == CDevice.MODE.Tuning) && (mask != 0));
+            m_column_text_EN50607.Visible = ((dev.Mode == CDevice.MODE.Unicable) && (mask == 0));
+            m_column_combo_ub_map.Visible = ((dev.Mode == CDevice.MODE.Unicable) && (mask != 0));
         }
 
         dev.CssMask = (int)mask;
@@ -367,7 +367,7 @@ public partial class CTabGroup: ICtxMenu
         // as the channel index, which holds because rows are added in channel order.
         if (e.ColumnIndex == COLUMN_IMAGE_VALID)
         {
-            CPopUp.warn(m_properties.Device[e.RowIndex]);
+            CPopUp.warn(m_properties.Device.get_Error(e.RowIndex));
         }
     }
 
@@ -471,7 +471,7 @@ public partial class CTabGroup: ICtxMenu
         }
 
         // Frequency and bandwidth edits can change whether any channel is flagged, so every
-        // channel's icon is refreshed, not just the edited row. dev[i] null means no warning and
+        // channel's icon is refreshed, not just the edited row. get_Error(i) null means no warning and
         // shows a tick.
         if (_updcfg)
         {
@@ -479,7 +479,7 @@ public partial class CTabGroup: ICtxMenu
             {
                 string image;
 
-                if (dev[i] == null)
+                if (dev.get_Error(i) == null)
                 {
                     image = "tick";
                 }
@@ -567,7 +567,7 @@ public partial class CTabGroup: ICtxMenu
         {
             // The EN50494 column is only ever turned on here, once some channel uses EN50494; only
             // visibility turns it off again.
-            m_column_text_EN50494.Visible = (dev.Mode == CDevice.MODE.Tuning);
+            m_column_text_EN50494.Visible = (dev.Mode == CDevice.MODE.Unicable);
         }
 
         m_dataGridView[COLUMN_COMBO_STANDARD, channel].Value = dev.get_Standard(channel);
@@ -585,7 +585,7 @@ public partial class CTabGroup: ICtxMenu
         {
             string image;
 
-            if (dev[channel] == null)
+            if (dev.get_Error(channel) == null)
             {
                 image = "tick";
             }
@@ -618,10 +618,10 @@ public partial class CTabGroup: ICtxMenu
 
             update(dev, i, en50494, en50607, map_size);
 
-            // On SCD2 each standard keeps its own running index that advances only for channels
+            // On chips other than MaxLinear each standard keeps its own running index that advances only for channels
             // using that standard; on other types both indices simply follow the row position, i +
             // 1.
-            if (dev.Type == CDevice.TYPE.SCD2)
+            if (dev.Type != DEVICE.MAXLINEAR)
             {
                 en50494 += dev.get_EN50494(i) ? (1) : (0);
                 en50607 += dev.get_EN50607(i) ? (1) : (0);

@@ -42,11 +42,11 @@ public class CTabUbCmd : CWWPanel
 	private DataGridViewButtonColumn	m_column_button_apply		= null;
 	private DataGridViewButtonColumn	m_column_button_off		= null;
 
-	private ComboBoxColl<int, string>		m_frequency		= null;
-	private ComboBoxColl<int, string>		m_pin			= null;
-	private ComboBoxColl<int, string>		m_transponder		= null;
-	private ComboBoxColl<POLARIZATION, byte>	m_polarization		= null;
-	private ComboBoxColl<POSITION, byte>		m_position		= null;
+	private CWWDataGridView.z		m_frequency		= null;
+	private CWWDataGridView.z		m_pin			= null;
+	private CWWDataGridView.z		m_transponder		= null;
+	private CWWDataGridView.aa	m_polarization		= null;
+	private CWWDataGridView.ab		m_position		= null;
 
 	public CTabUbCmd(Panel panel,
 		IProperties properties,
@@ -129,11 +129,11 @@ public class CTabUbCmd : CWWPanel
 
 		// These fill each combo list with the range from min to max. The transponder list runs
 		// from 10700 to 12900 with a " MHz" suffix.
-		m_frequency = new ComboBoxColl<int, string>(m_column_combo_frequency, CDevice.FREQ_MIN, CDevice.FREQ_MAX, " MHz");
-		m_pin = new ComboBoxColl<int, string>(m_column_combo_pin, 0x00, 0xFF, null);
-		m_transponder = new ComboBoxColl<int, string>(m_column_combo_transponder, 10700, 12900, " MHz");
-		m_polarization = new ComboBoxColl<POLARIZATION, byte>(m_column_combo_polarization, m_properties.Define.Polarization);
-		m_position = new ComboBoxColl<POSITION, byte>(m_column_combo_position, m_properties.Define.Position);
+		m_frequency = new CWWDataGridView.z(m_column_combo_frequency, CDevice.FREQ_MIN, CDevice.FREQ_MAX, " MHz");
+		m_pin = new CWWDataGridView.z(m_column_combo_pin, 0x00, 0xFF, null);
+		m_transponder = new CWWDataGridView.z(m_column_combo_transponder, 10700, 12900, " MHz");
+		m_polarization = new CWWDataGridView.aa(m_column_combo_polarization, m_properties.Define.Polarization);
+		m_position = new CWWDataGridView.ab(m_column_combo_position, m_properties.Define.Position);
 
 		// Always 32 entries, even when EN50607 shows only 8 rows.
 		m_config = new UserBandConfig[32];

@@ -21,11 +21,9 @@ internal class StubDevice
     private byte[] m_flash = new byte[0x80000];
     private List<byte> m_config = new List<byte>();
     private uint m_available;
-    private uint m_pin;
     private uint m_inUse;
     private int[] m_t = new int[32];
     private byte[] m_s = new byte[32];
-    private byte[] m_pins = new byte[32];
     private int m_mode = -1;
     private int m_pointer;
     private List<byte> m_written = new List<byte>();
@@ -95,7 +93,7 @@ internal class StubDevice
         {
         case 0x70: case 0x71: return channel(frame);
         case 0x7A: return mask(m_available);
-        case 0x7B: return mask(m_pin);
+        case 0x7B: return mask(pins());
         case 0x7C: return mask(m_inUse);
         case 0x7D: case 0x7E:
             int ub = frame[1] >> 3;
@@ -128,12 +126,28 @@ internal class StubDevice
     }
 
     /// <summary>
+    /// The PIN of a user band: the top byte of its word in the database (bytes 64 on, four a
+    /// band); 0 is none.
+    /// </summary>
+    private byte pin(int ub)
+    {
+        return m_maxlinear ? (byte)0 : m_db[64 + ub * 4 + 3];
+    }
+
+    private uint pins()
+    {
+        uint mask = 0;
+        for (int ub = 0; ub < m_ubCount; ub++) mask |= (pin(ub) != 0) ? 1u << ub : 0;
+        return mask;
+    }
+
+    /// <summary>
     /// Sets one user band on with its tuning word and switches, or off with a tuning word of 0;
     /// a PIN-protected band takes only the frame that carries its PIN.
     /// </summary>
     private void set(int ub, int t, int s, int pin)
     {
-        if (ub >= m_ubCount || ((m_pin >> ub) & 1) != 0 && pin != m_pins[ub]) return;
+        if (ub >= m_ubCount || this.pin(ub) != 0 && pin != this.pin(ub)) return;
         if (t == 0)
         {
             m_inUse &= ~(1u << ub);

@@ -208,7 +208,7 @@ namespace MFA3
 				// The form subscribes last, after all tabs exist, because notifications touch
 				// them. onConnection then pushes the initial programmer state, which is assumed
 				// present at this point.
-				m_source.subscribe(new MFA3.Notification(onNotification));
+				m_source.subscribe(new Notification(onNotification));
 				onConnection();
 				initialized = true;
 			} finally {
@@ -223,7 +223,7 @@ namespace MFA3
 		{
 			// A new delegate for the same method is passed here. Removal relies on delegate
 			// equality inside unsubscribe.
-			m_source.unsubscribe(new MFA3.Notification(onNotification));
+			m_source.unsubscribe(new Notification(onNotification));
 			if (components != null)
 			{
 				components.Dispose();
@@ -1443,7 +1443,7 @@ namespace MFA3
 			View = (Device == null) ? VIEW.START : VIEW.DEVICE_CONFIG;
 		}
 
-		private void send_dsq_file(MFA3.DEVICE type)
+		private void send_dsq_file(DEVICE type)
 		{
 			CRequest rq = null;
 			rq = new CRequest(CRequest.TYPE.DEVICE_SEND_DSQ);
