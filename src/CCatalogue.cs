@@ -29,9 +29,9 @@ public static class CCatalogue
     public static CDevice[] create()
     {
         return new CDevice[] {
-            new CDeviceLornerex(inputs(new Entropic(5132, FAMILY.LNB, "Quattro", 0x01, 0x01, 0x00), false)),
+            new CDeviceLornerex(inputs(new Entropic(5132, FAMILY.LNB, " Quattro", 0x01, 0x01, 0x00), false)),
             new CDeviceLornerex(inputs(new Broadcom(5151, FAMILY.SWITCH, "Wideband", 0x03, 0x01, 0x02), true)),
-            new CDeviceMaxlinear(inputs(new Maxlinear(5224, FAMILY.LNB, "Quattro"), false))
+            new CDeviceMaxlinear(inputs(new Maxlinear(5224, FAMILY.LNB, " Quattro"), false))
         };
     }
 }

@@ -545,7 +545,7 @@ public partial class CTabGroup: ICtxMenu
                 combo.Items.Add(vb_50607);
             }
 
-            m_dataGridView[COLUMN_COMBO_UB_MAP, channel] = combo;
+            setCell(channel, combo);
             // The combo is editable only when it has more than one choice; with a zero mask there
             // is exactly one item, so the cell is always read-only.
             m_dataGridView[COLUMN_COMBO_UB_MAP, channel].ReadOnly = (numchanged > 1) ? false : true;
@@ -554,7 +554,7 @@ public partial class CTabGroup: ICtxMenu
         {
             // Channels without EN50607 get a plain text cell here, so the same column holds combo
             // cells on some rows and text cells on others.
-            m_dataGridView[COLUMN_COMBO_UB_MAP, channel] = new DataGridViewTextBoxCell();
+            setCell(channel, new DataGridViewTextBoxCell());
             m_dataGridView[COLUMN_COMBO_UB_MAP, channel].ReadOnly = true;
         }
 
@@ -598,6 +598,20 @@ public partial class CTabGroup: ICtxMenu
         }
 
         m_dataGridView.ResumeLayout();
+    }
+
+    /// <summary>
+    /// Puts a new cell in the UB map column. Mono's grid inserts a cell set through its indexer
+    /// instead of replacing the old one, which then shifts the cells after it; it is dropped here.
+    /// </summary>
+    private void setCell(int channel, DataGridViewCell cell)
+    {
+        DataGridViewRow row = m_dataGridView.Rows[channel];
+        m_dataGridView[COLUMN_COMBO_UB_MAP, channel] = cell;
+        if (row.Cells.Count > m_dataGridView.ColumnCount)
+        {
+            row.Cells.RemoveAt(COLUMN_COMBO_UB_MAP + 1);
+        }
     }
 
     private void tab_group_update(CDevice dev, int map_size)

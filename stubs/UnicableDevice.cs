@@ -88,7 +88,7 @@ internal class StubDevice
     public byte[] receive(byte[] frame)
     {
         if (frame.Length == 0) return null;
-        bool custom = frame.Length >= 4 && frame[1] == frame.Length && checksum(frame, frame.Length - 1) == frame[frame.Length - 1];
+        bool custom = frame.Length >= 3 && frame[1] == frame.Length && checksum(frame, frame.Length - 1) == frame[frame.Length - 1];
         switch (frame[0])
         {
         case 0x70: case 0x71: return channel(frame);

@@ -38,10 +38,10 @@ class Rig
     }
 
     /// <summary>
-    /// Answers each message box that the code opens on this thread with the given button, and
-    /// lists their captions.
+    /// Answers each message box that the code opens with the given button, and lists their
+    /// captions; a file dialog gets the file name given and is accepted.
     /// </summary>
-    public static List<string> answer(DialogResult result)
+    public static List<string> answer(DialogResult result, string file = null)
     {
         List<string> captions = new List<string>();
         if (s_timer != null) s_timer.Dispose();
@@ -50,15 +50,32 @@ class Rig
         s_timer.Tick += (s, e) => {
             foreach (Form form in new List<Form>(Application.OpenForms.Cast<Form>()))
             {
-                if (form.Modal && form.DialogResult == DialogResult.None)
+                if (!form.Modal || form.DialogResult != DialogResult.None || !form.Visible) continue;
+                captions.Add(form.Text);
+                if (form.GetType().Name == "DialogForm")
                 {
-                    captions.Add(form.Text);
+                    find<ComboBox>(form, cb => cb.DropDownStyle == ComboBoxStyle.DropDown && cb.GetType() == typeof(ComboBox)).Text = file;
+                    find<Button>(form, b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                }
+                else
+                {
                     form.DialogResult = result;
                 }
             }
         };
         s_timer.Start();
         return captions;
+    }
+
+    private static T find<T>(Control parent, Func<T, bool> match) where T : Control
+    {
+        foreach (Control control in parent.Controls)
+        {
+            if (control is T && control.Visible && match((T)control)) return (T)control;
+            T found = find<T>(control, match);
+            if (found != null) return found;
+        }
+        return null;
     }
 
     private static Timer s_timer;

@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using MFA3;
+using Xunit;
+
+/// <summary>
+/// Each job of the main window, from its menu, against the stand-in programmer and device.
+/// </summary>
+public class FormTests
+{
+    /// <summary>
+    /// A new configuration of the given device, chosen from the list as a user does.
+    /// </summary>
+    private static void choose(App app, int item)
+    {
+        app.click("Device/New configuration");
+        Assert.Equal(VIEW.DEVICE_SELECTION, app.Form.View);
+        ListBox list = (ListBox)app.field("listBox1");
+        list.SelectedIndex = Array.FindIndex(app.Form.DevList, dev => dev.Item == item);
+        ((Button)app.field("button4")).PerformClick();
+        Assert.Equal(VIEW.DEVICE_CONFIG, app.Form.View);
+        Assert.Equal(item, app.Form.Device.Item);
+    }
+
+    [Fact]
+    public void A_new_configuration_is_saved_and_opened_again()
+    {
+        using (App app = new App())
+        {
+            choose(app, 5132);
+            app.Form.Device.set_Frequency(2, 2280);
+            byte[] image = app.Form.Device.serialize(CDevice.WORKAROUND.NONE);
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            file += ".txt";
+            app.Form.File = new CPopUp.File(file, CPopUp.EXT.TXT);
+            var popups = Rig.answer(DialogResult.OK, file);
+            app.click("File/Save...");
+            Assert.Equal(new[] { "Save Configuration" }, popups.ToArray());
+            Assert.Contains("[ODU_UB_CSS]", File.ReadAllText(file));
+
+            app.Form.Device.set_Frequency(2, 1800);
+            app.Form.load_from_file(file);
+            Assert.Equal(VIEW.DEVICE_CONFIG, app.Form.View);
+            Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
+        }
+    }
+
+    [Fact]
+    public void A_configuration_made_into_a_dsq_file_opens()
+    {
+        using (App app = new App())
+        {
+            CDevice dev = Array.Find(CCatalogue.create(), d => d.Item == 5132);
+            dev.set_Frequency(2, 1500);
+            byte[] image = dev.serialize(CDevice.WORKAROUND.NONE);
+            CFrame[] frames = new CDiSEqC(null, null).getConfig(dev.Type, dev.DB_Compression, CRle.encode(image));
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, Array.ConvertAll(frames, frame => CStringConverter.ToHex(frame.Send)));
+            app.Form.load_from_file(file);
+            Assert.Equal(5132, app.Form.Device.Item);
+            Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
+        }
+    }
+
+    [Fact]
+    public void A_configuration_written_to_the_device_is_read_back()
+    {
+        using (App app = new App())
+        {
+            choose(app, 5151);
+            app.Form.Device.set_Frequency(5, 2280);
+            byte[] image = app.Form.Device.serialize(CDevice.WORKAROUND.NONE);
+            app.click("Device/Write to device");
+            app.idle();
+            app.Form.Device.set_Frequency(5, 1000);
+            app.click("Device/Read from device");
+            app.idle();
+            Assert.Equal(VIEW.DEVICE_CONFIG, app.Form.View);
+            Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
+        }
+    }
+
+    [Fact]
+    public void A_configuration_written_to_the_programmer_is_read_back()
+    {
+        using (App app = new App())
+        {
+            choose(app, 5151);
+            app.Form.Device.set_Frequency(5, 2280);
+            byte[] image = app.Form.Device.serialize(CDevice.WORKAROUND.NONE);
+            app.click("Programmer/Write configuration to programmer");
+            app.idle();
+            app.Form.Device.set_Frequency(5, 1000);
+            app.click("Programmer/Read configuration from programmer");
+            app.idle();
+            Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
+        }
+    }
+
+    [Fact]
+    public void The_status_view_shows_the_device()
+    {
+        using (App app = new App())
+        {
+            app.click("Device/Status");
+            app.idle();
+            Assert.Equal(VIEW.DEVICE_STATUS, app.Form.View);
+            Assert.Equal("32 UB Switch Wideband", ((Label)app.field("label3")).Text);
+            Assert.Equal("35°C", ((Label)app.field("label5")).Text);
+            Assert.Equal("0.16.0.0", ((Label)app.field("label7")).Text);
+        }
+    }
+
+    [Fact]
+    public void The_user_band_view_switches_a_band_on()
+    {
+        using (App app = new App())
+        {
+            var popups = Rig.answer(DialogResult.No);
+            app.click("Device/User bands");
+            app.idle();
+            Assert.Equal(new[] { "Question" }, popups.ToArray());
+            DataGridView grid = (DataGridView)app.field("dataGridView5");
+            grid.CurrentCell = grid[9, 2];
+            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(9, 2) });
+            app.idle();
+            UserBand[] bands = (UserBand[])app.field("m_ub");
+            Assert.True(bands[2].used);
+        }
+    }
+
+    [Fact]
+    public void Factory_defaults_are_restored_and_read()
+    {
+        using (App app = new App())
+        {
+            var popups = Rig.answer(DialogResult.Yes);
+            app.click("Device/Restore factory defaults");
+            app.idle();
+            Assert.Equal(new[] { "Question" }, popups.ToArray());
+            Assert.Equal(VIEW.DEVICE_CONFIG, app.Form.View);
+            Assert.Equal(5151, app.Form.Device.Item);
+        }
+    }
+
+    [Fact]
+    public void A_firmware_update_is_sent_with_its_progress()
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, new[] { "7F 02 03 80 00", "7F 10 01 02 03 04", "7F 20 00 00 04" });
+        using (App app = new App())
+        {
+            var popups = Rig.answer(DialogResult.No, file);
+            app.click("Device/Update firmware");
+            app.idle();
+            Assert.Equal(2, popups.Count);
+            Assert.Equal("Question", popups[1]);
+            Form progress = (Form)app.field("m_progress");
+            Assert.False(progress.Visible);
+            Assert.Contains("Frame 3/3", AllText(progress));
+        }
+    }
+
+    private static string AllText(Control control)
+    {
+        string text = control.Text + "\n";
+        foreach (Control child in control.Controls) text += AllText(child);
+        return text;
+    }
+}
