@@ -41,12 +41,17 @@ class App : IDisposable
     }
 
     /// <summary>
-    /// Waits until the worker has served all that was posted, and what it notified is shown.
+    /// Waits until the worker has served all that was posted and waits for more, and what it
+    /// notified is shown.
     /// </summary>
     public void idle()
     {
-        until(() => slot() == null && m_shmem.post(new CRequest(CRequest.TYPE.LIST)) == 0);
-        until(() => slot() == null);
+        int quiet = 0;
+        until(() => {
+            bool waiting = slot() == null && (m_thread.ThreadState & System.Threading.ThreadState.WaitSleepJoin) != 0;
+            quiet = waiting ? quiet + 1 : 0;
+            return quiet > 10;
+        });
     }
 
     private object slot()

@@ -64,37 +64,22 @@ public class FormTests
         }
     }
 
-    [Fact]
-    public void A_configuration_written_to_the_device_is_read_back()
+    [Theory]
+    [InlineData("Device/Write to device", "Device/Read from device")]
+    [InlineData("Programmer/Write configuration to programmer", "Programmer/Read configuration from programmer")]
+    public void A_written_configuration_is_read_back(string write, string read)
     {
         using (App app = new App())
         {
             choose(app, 5151);
             app.Form.Device.set_Frequency(5, 2280);
             byte[] image = app.Form.Device.serialize(CDevice.WORKAROUND.NONE);
-            app.click("Device/Write to device");
+            app.click(write);
             app.idle();
             app.Form.Device.set_Frequency(5, 1000);
-            app.click("Device/Read from device");
+            app.click(read);
             app.idle();
             Assert.Equal(VIEW.DEVICE_CONFIG, app.Form.View);
-            Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
-        }
-    }
-
-    [Fact]
-    public void A_configuration_written_to_the_programmer_is_read_back()
-    {
-        using (App app = new App())
-        {
-            choose(app, 5151);
-            app.Form.Device.set_Frequency(5, 2280);
-            byte[] image = app.Form.Device.serialize(CDevice.WORKAROUND.NONE);
-            app.click("Programmer/Write configuration to programmer");
-            app.idle();
-            app.Form.Device.set_Frequency(5, 1000);
-            app.click("Programmer/Read configuration from programmer");
-            app.idle();
             Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
         }
     }

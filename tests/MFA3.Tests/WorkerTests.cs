@@ -15,6 +15,15 @@ public class WorkerTests
         return Array.Find(CCatalogue.create(), dev => dev.Item == item);
     }
 
+    /// <summary>
+    /// A worker whose stand-in is made under the given setting.
+    /// </summary>
+    private static Rig with(string setting, string value)
+    {
+        Environment.SetEnvironmentVariable(setting, value);
+        try { return new Rig(); } finally { Environment.SetEnvironmentVariable(setting, null); }
+    }
+
     [Fact]
     public void Programmer_answers_its_commands()
     {
@@ -34,9 +43,7 @@ public class WorkerTests
     [Fact]
     public void Without_programmer_the_firmware_is_zero_and_no_status_comes()
     {
-        Environment.SetEnvironmentVariable("MFA3_STUB_PROGRAMMER", "none");
-        Rig rig;
-        try { rig = new Rig(); } finally { Environment.SetEnvironmentVariable("MFA3_STUB_PROGRAMMER", null); }
+        Rig rig = with("MFA3_STUB_PROGRAMMER", "none");
         rig.run(new CRequest(CRequest.TYPE.PROGRAMMER_STATUS));
         Assert.Equal(0, rig.last(CNotifyMsg.TYPE.PROG_FIRMWARE).firmware);
         Assert.Null(rig.last(CNotifyMsg.TYPE.PROG_STATUS));
@@ -55,36 +62,23 @@ public class WorkerTests
     [Fact]
     public void A_maxlinear_device_is_told_by_its_probe()
     {
-        Environment.SetEnvironmentVariable("MFA3_STUB_DEVICE", "maxlinear");
-        Rig rig;
-        try { rig = new Rig(); } finally { Environment.SetEnvironmentVariable("MFA3_STUB_DEVICE", null); }
+        Rig rig = with("MFA3_STUB_DEVICE", "maxlinear");
         rig.run(new CRequest(CRequest.TYPE.DEVICE_PROBE));
         ProbeData pd = rig.last(CNotifyMsg.TYPE.DEV_PROBE).probeData;
         Assert.Null(pd.nickname);
         Assert.Equal(new[] { 5224 }, Array.ConvertAll(Array.FindAll(CCatalogue.create(), dev => dev.probe(pd)), dev => dev.Item));
     }
 
-    [Fact]
-    public void A_configuration_written_to_the_device_reads_back_equal()
+    [Theory]
+    [InlineData(5151, CRequest.TYPE.DEVICE_WRITE_CONFIG, CRequest.TYPE.DEVICE_READ_CONFIG)]
+    [InlineData(5132, CRequest.TYPE.PROGRAMMER_WRITE_CONFIG, CRequest.TYPE.PROGRAMMER_READ_CONFIG)]
+    public void A_written_configuration_reads_back_equal(int item, CRequest.TYPE write, CRequest.TYPE read)
     {
-        CDevice dev = device(5151);
-        dev.set_Frequency(3, 1400);
+        CDevice dev = device(item);
+        dev.set_Frequency(3, 2280);
         byte[] image = dev.serialize(CDevice.WORKAROUND.NONE);
         Rig rig = new Rig();
-        rig.run(new CRequest(CRequest.TYPE.DEVICE_WRITE_CONFIG, dev.Type, dev.DB_Compression, image),
-            new CRequest(CRequest.TYPE.DEVICE_READ_CONFIG));
-        Assert.Equal(image, rig.last(CNotifyMsg.TYPE.DEV_GET_CONFIG).data);
-    }
-
-    [Fact]
-    public void A_configuration_written_to_the_programmer_reads_back_equal()
-    {
-        CDevice dev = device(5132);
-        dev.set_Frequency(0, 1210);
-        byte[] image = dev.serialize(CDevice.WORKAROUND.NONE);
-        Rig rig = new Rig();
-        rig.run(new CRequest(CRequest.TYPE.PROGRAMMER_WRITE_CONFIG, dev.Type, dev.DB_Compression, image),
-            new CRequest(CRequest.TYPE.PROGRAMMER_READ_CONFIG));
+        rig.run(new CRequest(write, dev.Type, dev.DB_Compression, image), new CRequest(read));
         Assert.Equal(image, rig.last(CNotifyMsg.TYPE.DEV_GET_CONFIG).data);
     }
 
