@@ -20,7 +20,7 @@ public class ConfigViewTests
     }
 
     [Fact]
-    public void A_setup_change_shows_other_columns_and_a_polarization_reads_back()
+    public void A_setup_change_shows_other_columns_and_a_polarization_reads_back_and_copies()
     {
         using (App app = open(5132))
         {
@@ -35,6 +35,11 @@ public class ConfigViewTests
             app.click("Setup/Static");
             Assert.Equal("HORIZONTAL", grid[POLARIZATION, 4].Value);
             Assert.Equal("VERTICAL", grid[POLARIZATION, 3].Value);
+
+            ((ContextMenuStrip)grid.ContextMenuStrip).Items[0].PerformClick();
+            string[] lines = Clipboard.GetText().Split('\n');
+            Assert.StartsWith("Channel,Frequency,Transponder,Polarization", lines[0]);
+            Assert.Equal("5,1140 MHz,10700 MHz,HORIZONTAL,A,36 MHz", lines[5]);
         }
     }
 
