@@ -18,9 +18,8 @@ public static class CCatalogue
         return input;
     }
 
-    private static DevIni inputs(DevIni ini, bool wideband)
+    private static DevIni inputs(CDef def, DevIni ini, bool wideband)
     {
-        CDef def = new CDef();
         ini.Lnb[LnbInput.LNB_INPUT_QUATTRO] = lnb(def.Oscillator[0], QUATTRO_MAP);
         if (wideband) ini.Lnb[LnbInput.LNB_INPUT_WIDEBAND] = lnb(def.Oscillator[1], WIDEBAND_MAP);
         return ini;
@@ -28,10 +27,11 @@ public static class CCatalogue
 
     public static CDevice[] create()
     {
+        CDef def = new CDef();
         return new CDevice[] {
-            new CDeviceLornerex(inputs(new Entropic(5132, FAMILY.LNB, " Quattro", 0x01, 0x01, 0x00), false)),
-            new CDeviceLornerex(inputs(new Broadcom(5151, FAMILY.SWITCH, "Wideband", 0x03, 0x01, 0x02), true)),
-            new CDeviceMaxlinear(inputs(new Maxlinear(5224, FAMILY.LNB, " Quattro"), false))
+            new CDeviceLornerex(inputs(def, new Entropic(5132, FAMILY.LNB, " Quattro", 0x01, 0x01, 0x00), false)),
+            new CDeviceLornerex(inputs(def, new Broadcom(5151, FAMILY.SWITCH, "Wideband", 0x03, 0x01, 0x02), true)),
+            new CDeviceMaxlinear(inputs(def, new Maxlinear(5224, FAMILY.LNB, " Quattro"), false))
         };
     }
 }

@@ -69,13 +69,12 @@ public class CTabDevConfig : CWWPanel, ITabGrpCb
 	}
 
 	/// <summary>
-	/// The setup options of the current device.
+	/// The setup options of the current device, built when the view shows it.
 	/// </summary>
 	public ToolStripMenuItem Setup
 	{
 		get
 		{
-			build(m_properties.Device);
 			return m_setup;
 		}
 	}

@@ -1,9 +1,9 @@
 // Stand-in for the Unicable II device on the programmer's DiSEqC line: a device, not rebuilt.
 // It keeps a 448-byte personalisation database, a flash, and 32 user bands, and answers the frames
 // it knows from that state; it stays silent on any other frame.
-// Settings: MFA3_STUB_DEVICE=maxlinear answers as a MaxLinear-type device (config frames taken, no
-// NVRAM or friendly-name answers); otherwise a Lornerex-type device whose item number is
-// MFA3_STUB_ITEM (default 5151).
+// Settings: MFA3_STUB_DEVICE=maxlinear answers as a MaxLinear-type device (its config frames,
+// which want no answer, are taken silently; no NVRAM or friendly-name answers); otherwise a
+// Lornerex-type device whose item number is MFA3_STUB_ITEM (default 5151).
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +19,6 @@ internal class StubDevice
     private byte[] m_firmware;
     private byte[] m_db = new byte[DB_SIZE];
     private byte[] m_flash = new byte[0x80000];
-    private List<byte> m_config = new List<byte>();
     private uint m_available;
     private uint m_inUse;
     private int[] m_t = new int[32];
@@ -102,9 +101,6 @@ internal class StubDevice
                 : new byte[] { REPLY, (byte)(ub << 3), m_s[ub] };
         case 0x7F: return m_maxlinear ? null : nvram(frame);
         case 0xE0: return unicable(frame);
-        case 0xA4: m_config.Clear(); return null;
-        case 0xA5: if (m_maxlinear) m_config.AddRange(new ArraySegment<byte>(frame, 1, frame.Length - 1)); return null;
-        case 0xA6: return null;
         }
         if (!custom) return null;
         switch (frame[0])

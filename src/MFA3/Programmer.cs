@@ -32,18 +32,18 @@ namespace MFA3
 			TableLayoutPanel table = new TableLayoutPanel();
 
 			commands.AutoSize = true;
-			command(commands, "0 V", CFG.CFG_SET_0V);
-			command(commands, "13 V", CFG.CFG_SET_13V);
-			command(commands, "18 V", CFG.CFG_SET_18V);
-			command(commands, "22 kHz ON", CFG.CFG_SET_22kHz_ON);
-			command(commands, "22 kHz OFF", CFG.CFG_SET_22kHz_OFF);
-			command(commands, "LNB loop ON", CFG.CFG_SET_LNB_LOOP_ON);
-			command(commands, "LNB loop OFF", CFG.CFG_SET_LNB_LOOP_OFF);
-			command(commands, "EEPROM I2C", CFG.CFG_SET_SRC_EEPROM_I2C);
-			command(commands, "EEPROM emulated", CFG.CFG_SET_SRC_EEPROM_EMULATED);
-			request(commands, "Read status", CRequest.TYPE.PROGRAMMER_STATUS);
-			request(commands, "Read voltages", CRequest.TYPE.PROGRAMMER_GET_VOLTAGES);
-			request(commands, "Reset programmer", CRequest.TYPE.PROGRAMMER_RESET);
+			button(commands, "0 V", () => new CRequest(CFG.CFG_SET_0V));
+			button(commands, "13 V", () => new CRequest(CFG.CFG_SET_13V));
+			button(commands, "18 V", () => new CRequest(CFG.CFG_SET_18V));
+			button(commands, "22 kHz ON", () => new CRequest(CFG.CFG_SET_22kHz_ON));
+			button(commands, "22 kHz OFF", () => new CRequest(CFG.CFG_SET_22kHz_OFF));
+			button(commands, "LNB loop ON", () => new CRequest(CFG.CFG_SET_LNB_LOOP_ON));
+			button(commands, "LNB loop OFF", () => new CRequest(CFG.CFG_SET_LNB_LOOP_OFF));
+			button(commands, "EEPROM I2C", () => new CRequest(CFG.CFG_SET_SRC_EEPROM_I2C));
+			button(commands, "EEPROM emulated", () => new CRequest(CFG.CFG_SET_SRC_EEPROM_EMULATED));
+			button(commands, "Read status", () => new CRequest(CRequest.TYPE.PROGRAMMER_STATUS));
+			button(commands, "Read voltages", () => new CRequest(CRequest.TYPE.PROGRAMMER_GET_VOLTAGES));
+			button(commands, "Reset programmer", () => new CRequest(CRequest.TYPE.PROGRAMMER_RESET));
 
 			timings.AutoSize = true;
 			m_timings = new CWWNumericUpDown[TIMING_MAX.Length];
@@ -55,12 +55,8 @@ namespace MFA3
 				m_timings[i] = new CWWNumericUpDown(nud);
 				m_timings[i].set(0, 0, TIMING_MAX[i]);
 			}
-			request(timings, "Read timings", CRequest.TYPE.PROGRAMMER_GET_TIMINGS);
-			Button set = new Button();
-			set.Text = "Set timings";
-			set.AutoSize = true;
-			set.Click += new EventHandler(setTimings_Click);
-			timings.Controls.Add(set);
+			button(timings, "Read timings", () => new CRequest(CRequest.TYPE.PROGRAMMER_GET_TIMINGS));
+			button(timings, "Set timings", () => new CRequest(readTimings()));
 
 			m_line = new Label();
 			m_line.AutoSize = true;
@@ -85,21 +81,15 @@ namespace MFA3
 			this.FormClosing += new FormClosingEventHandler(Programmer_FormClosing);
 		}
 
-		private void command(Control parent, string text, CFG cfg)
+		/// <summary>
+		/// A button that posts the request it makes at each click.
+		/// </summary>
+		private void button(Control parent, string text, Func<CRequest> request)
 		{
 			Button button = new Button();
 			button.Text = text;
 			button.AutoSize = true;
-			button.Click += delegate { m_properties.Request = new CRequest(cfg); };
-			parent.Controls.Add(button);
-		}
-
-		private void request(Control parent, string text, CRequest.TYPE type)
-		{
-			Button button = new Button();
-			button.Text = text;
-			button.AutoSize = true;
-			button.Click += delegate { m_properties.Request = new CRequest(type); };
+			button.Click += delegate { m_properties.Request = request(); };
 			parent.Controls.Add(button);
 		}
 
@@ -124,14 +114,14 @@ namespace MFA3
 			}
 		}
 
-		private void setTimings_Click(object sender, EventArgs e)
+		private int[] readTimings()
 		{
 			int[] timings = new int[m_timings.Length];
 			for (int i = 0; i < timings.Length; i++)
 			{
 				timings[i] = m_timings[i].get();
 			}
-			m_properties.Request = new CRequest(timings);
+			return timings;
 		}
 
 		private void Programmer_FormClosing(object sender, FormClosingEventArgs e)
