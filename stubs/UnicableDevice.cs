@@ -38,14 +38,13 @@ internal class StubDevice
     }
 
     /// <summary>
-    /// The factory database: the friendly name at byte 4 and the eight input ports wired straight,
-    /// port n to input n, at byte 32; zero elsewhere.
+    /// The factory database of a Lornerex-type device: the program's own default configuration of
+    /// its item, as the catalogue device serializes it; zero otherwise.
     /// </summary>
     private void resetDb()
     {
-        m_db = new byte[DB_SIZE];
-        Array.Copy(name(), 0, m_db, 4, 12);
-        for (int i = 0; i < 4; i++) m_db[32 + i] = (byte)((2 * i) | ((2 * i + 1) << 4));
+        CDevice device = Array.Find(CCatalogue.create(), d => !m_maxlinear && d is CDeviceLornerex && d.Item.ToString() == m_item);
+        m_db = (device != null) ? device.serialize(CDevice.WORKAROUND.NONE) : new byte[DB_SIZE];
     }
 
     private byte[] name()
