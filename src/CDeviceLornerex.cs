@@ -796,20 +796,6 @@ public class CDeviceLornerex : CDevice
                 // Quattro (i == 0) is tried before wideband. The first LNB type whose map matches
                 // the stored ports wins, and null means neither matched.
                 instance = null;
-                Input.SAT sat;
-                if (i == 1)
-                {
-                    if (db.odu_boot_sat_cd)
-                    {
-                        sat = Input.SAT.CD;
-                    }
-                    else
-                    {
-                        sat = Input.SAT.AB;
-                    }
-                    instance = new Input(Input.LNB.WIDEBAND, sat);
-                }
-                else
                 {
                     // With sat_cd set, the A/B mask bits move up to the C/D positions, so 1 -> 4,
                     // 2 -> 8, 3 -> 12 in the switch below.
@@ -820,26 +806,26 @@ public class CDeviceLornerex : CDevice
                     switch(mask )
                     {
                         case 1:
-                            instance = new Input(Input.LNB.QUATTRO, Input.SAT.A);
+                            instance = new Input(type, Input.SAT.A);
                             break;
                         case 2:
-                            instance = new Input(Input.LNB.QUATTRO, Input.SAT.B);
+                            instance = new Input(type, Input.SAT.B);
                             break;
                         case 3:
-                            instance = new Input(Input.LNB.QUATTRO, Input.SAT.AB);
+                            instance = new Input(type, Input.SAT.AB);
                             break;
                         case 4:
-                            instance = new Input(Input.LNB.QUATTRO, Input.SAT.C);
+                            instance = new Input(type, Input.SAT.C);
                             break;
                         case 8:
-                            instance = new Input(Input.LNB.QUATTRO, Input.SAT.D);
+                            instance = new Input(type, Input.SAT.D);
                             break;
                         case 12:
-                            instance = new Input(Input.LNB.QUATTRO, Input.SAT.CD);
+                            instance = new Input(type, Input.SAT.CD);
                             break;
                         // A mask of 0, where every port is unused, falls back to AB.
                         default:
-                            instance = new Input(Input.LNB.QUATTRO, Input.SAT.AB);
+                            instance = new Input(type, Input.SAT.AB);
                             break;
                     }
                 }

@@ -831,7 +831,7 @@ public class CDiSEqC
 	{
 		CFilter[] filter = null;
 		filter = readDsqFile( new CDiseqcFile( fileName ), this);
-		if (filter == null) {
+		if (filter == null || filter.Length == 0) {
 			CPopUp.warn( "Invalid DSQ file" );
 			return;
 		}

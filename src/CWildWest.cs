@@ -652,8 +652,7 @@ public class CPopUp
 				if (previous.ext == ext[i1])
 					dialog.FilterIndex = i1 + 1;
 			}
-			dialog.ShowDialog();
-			if (dialog.FileName != "")
+			if (dialog.ShowDialog() == DialogResult.OK && dialog.FileName != "")
 			{
 				// FilterIndex is still 1-based here, hence the - 1 when picking from ext.
 				return new File(dialog.FileName, ext[dialog.FilterIndex - 1]);

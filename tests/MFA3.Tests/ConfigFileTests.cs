@@ -61,6 +61,21 @@ public class ConfigFileTests
     }
 
     [Theory]
+    [InlineData(CPopUp.EXT.TXT)]
+    [InlineData(CPopUp.EXT.BIN)]
+    public void A_wideband_lnb_on_one_satellite_opens_as_saved(CPopUp.EXT ext)
+    {
+        CDevice dev = device(5151);
+        dev.InputSrc = new Input(Input.LNB.WIDEBAND, Input.SAT.B);
+        string file = Path.GetTempFileName();
+        Assert.Equal(0, dev.generate(new CPopUp.File(file, ext)));
+        CDevice opened = device(5151);
+        Assert.Equal(0, opened.load(file));
+        Assert.Equal(Input.LNB.WIDEBAND, opened.InputSrc.Lnb);
+        Assert.Equal(Input.SAT.B, opened.InputSrc.Sat);
+    }
+
+    [Theory]
     [InlineData(5151, "dac_atten=", "dac_atten=ten")]
     [InlineData(5151, "[ODU_BAND]", "[ODU_BANDS]")]
     [InlineData(5151, "FREQ1 =", "FREQ1 =A,10700,X ;")]

@@ -122,12 +122,20 @@ public class FormTests
     {
         using (App app = new App())
         {
+            choose(app, 5151);
+            app.Form.Device.set_Frequency(0, 970);
+            byte[] image = app.Form.Device.serialize(CDevice.WORKAROUND.NONE);
+            app.click("Programmer/Write configuration to programmer");
+            app.idle();
             var popups = Rig.answer(DialogResult.Yes);
             app.click("Device/Restore factory defaults");
             app.idle();
             Assert.Equal(new[] { "Question" }, popups.ToArray());
             Assert.Equal(VIEW.DEVICE_CONFIG, app.Form.View);
-            Assert.Equal(5151, app.Form.Device.Item);
+            Assert.Equal(980, app.Form.Device.get_Frequency(0));
+            app.click("Programmer/Read configuration from programmer");
+            app.idle();
+            Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
         }
     }
 
@@ -146,6 +154,21 @@ public class FormTests
             Form progress = (Form)app.field("m_progress");
             Assert.False(progress.Visible);
             Assert.Contains("Frame 3/3", AllText(progress));
+        }
+    }
+
+    [Fact]
+    public void An_update_file_with_no_frame_is_refused()
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, new[] { "two words", "more words" });
+        using (App app = new App())
+        {
+            var popups = Rig.answer(DialogResult.No, file);
+            app.click("Device/Update firmware");
+            app.idle();
+            Assert.Equal("Warning", popups[popups.Count - 1]);
+            Assert.DoesNotContain("Frame", AllText((Form)app.field("m_progress")));
         }
     }
 
