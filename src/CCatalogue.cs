@@ -29,9 +29,9 @@ public static class CCatalogue
     {
         CDef def = new CDef();
         return new CDevice[] {
-            new CDeviceLornerex(inputs(def, new Entropic(5132, FAMILY.LNB, " Quattro", 0x01, 0x01, 0x00), false)),
+            new CDeviceLornerex(inputs(def, new Entropic(5132, FAMILY.LNB, "Quattro", 0x01, 0x01, 0x00), false)),
             new CDeviceLornerex(inputs(def, new Broadcom(5151, FAMILY.SWITCH, "Wideband", 0x03, 0x01, 0x02), true)),
-            new CDeviceMaxlinear(inputs(def, new Maxlinear(5224, FAMILY.LNB, " Quattro"), false))
+            new CDeviceMaxlinear(inputs(def, new Maxlinear(5224, FAMILY.LNB, "Quattro"), false))
         };
     }
 }

@@ -106,8 +106,7 @@ public abstract class CDevice : CList
             String name;
 
             if (m_properties.Family == FAMILY.LNB) {
-                // There is no space before the LNB name, unlike the switch branch.
-                name = m_properties.Ub.ToString() + " UB LNB" + m_properties.Name;
+                name = m_properties.Ub.ToString() + " UB LNB " + m_properties.Name;
             } else if (m_properties.Family == FAMILY.SWITCH) {
                 name = m_properties.Ub.ToString() + " UB Switch " + m_properties.Name;
             } else {

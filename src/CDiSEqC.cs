@@ -12,6 +12,13 @@ public class CDiSEqC
 
 	static byte[] loadDsqFile (CFilter[] filter)
 	{
+		// A MaxLinear image, as getConfig makes it, opens with the unlock before its header.
+		if (filter != null && filter.Length > 0 && filter[ 0 ].GetType() == typeof(CMxlUnlock)) {
+			CFilter[] rest = new CFilter[ filter.Length - 1 ];
+			Array.Copy( filter, 1, rest, 0, rest.Length );
+			filter = rest;
+		}
+
 		if (filter == null || filter.Length < 1) {
 			return null;
 		}
@@ -786,7 +793,7 @@ public class CDiSEqC
 		list = new CFilter[ 1024 ];
 
 		for (int i = 0; i < list.Length; i++) {
-			if (diseqc != null) {
+			if (diseqc != null && f.Length > 0) {
 				diseqc.m_evt.Progress = f.Position * 100 / f.Length;
 			}
 			// Reading stops at the first line that no probe recognises, including end of file;
@@ -805,7 +812,8 @@ public class CDiSEqC
 
 		f.close();
 
-		return list;
+		// A file whose first line is no frame holds no update.
+		return (list.Length > 0)? list : null;
 	}
 
 	public CFrame[] readDsqFile( string fileName)
@@ -831,7 +839,7 @@ public class CDiSEqC
 	{
 		CFilter[] filter = null;
 		filter = readDsqFile( new CDiseqcFile( fileName ), this);
-		if (filter == null || filter.Length == 0) {
+		if (filter == null) {
 			CPopUp.warn( "Invalid DSQ file" );
 			return;
 		}
@@ -1054,6 +1062,7 @@ public class CDiSEqC
 			// Reads resume from the current offset each round, since one read may return fewer
 			// bytes than requested.
 			if (sendReceive( new CNvramEnterPersoRo(start + p) ) != 0) {
+				p = -1;
 				break;
 			}
 			rd.Count = (n - p);
@@ -1079,6 +1088,7 @@ public class CDiSEqC
 		n = data.Length;
 		for (p = 0; p < n; ) {
 			if (sendReceive( new CNvramEnterProgRo(start + p) ) != 0) {
+				p = -1;
 				break;
 			}			
 			r.Count = (n - p);

@@ -18,9 +18,9 @@ internal class CMxlConfigHeader : CMaxlinearFilter {
 			sum += data[i];
 
 		m_send[1] = (byte)DISEQC_MAX_FRAME;
-		// Stores count minus one for frames of 31 bytes; 62 bytes gives 62/31-1 = 1, so Frames
-		// reads 2.
-		m_send[2] = (byte)(length / (DISEQC_MAX_FRAME - 1) - 1);
+		// Stores count minus one for frames of 31 bytes, a last partial frame counted; 62 bytes
+		// gives 2-1 = 1 and 448 bytes gives 15-1 = 14, so Frames reads 2 and 15.
+		m_send[2] = (byte)((length + DISEQC_MAX_FRAME - 2) / (DISEQC_MAX_FRAME - 1) - 1);
 		m_send[3] = (byte)(length >> 8);
 		m_send[4] = (byte)length;
 

@@ -6,7 +6,7 @@ internal class CNvramFilter : CUnicableII {
 	//==== CONSTRUCTOR ========================================================
 	public static new bool sanityCheck(byte[] data) {
 
-		return (data[0] == 0x7F) && (data.Length > 1);
+		return (data.Length > 1) && (data[0] == 0x7F);
 	}
 
 	protected CNvramFilter(string name, byte cmd, byte sub, int sendMax, int rcvMax) :

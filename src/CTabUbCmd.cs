@@ -359,14 +359,17 @@ public class CTabUbCmd : CWWPanel
 		}
 
 		// Positions C and D are moved to A and B before those items are removed from the list. A
-		// cell holding a value that is no longer in the list would raise DataError.
+		// cell holding a value that is no longer in the list would raise DataError. Each row is
+		// moved alone, so the copy to every row does not apply here.
 		if(Standard == UserBand.STANDARD.EN50607) {
+			m_dataGridView.CellValueChanged -= onCellValueChanged;
 			for(i=0; i<32; i++)
 			{
 				if(m_config[i].Position == POSITION.C) m_dataGridView[(int)COLUMN.COMBO_POSITION, i].Value = m_position.getItem(POSITION.A);
 				if(m_config[i].Position == POSITION.D) m_dataGridView[(int)COLUMN.COMBO_POSITION, i].Value = m_position.getItem(POSITION.B);
-
+				onGridEvent((int)COLUMN.COMBO_POSITION, i);
 			}
+			m_dataGridView.CellValueChanged += onCellValueChanged;
 			m_position.remove(POSITION.C);
 			m_position.remove(POSITION.D);
 		} else {

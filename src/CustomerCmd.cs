@@ -151,8 +151,7 @@ class CFrameGetChannelPower : CCustomerCmd
         Support[DEVICE.MAXLINEAR] = 0x02010119;
         Support[DEVICE.BROADCOM] = 0x00100000;
 
-        // The ub argument is never used; every instance starts with user band 1.
-        UserBand = 1;
+        UserBand = ub;
     }
 
     [Category("Properties"), Description("Typical value in the range: [1-32]")]

@@ -140,6 +140,7 @@
         {
             global::CScript.Argument[] args;
             global::Node script;
+            bool parsed = false;
             global::System.Exception e = null;
             args = null;
             script = null;
@@ -178,15 +179,28 @@
             // An empty head node whose Next holds the first real command. This lets parse always
             // append through node.Next.
             script = new global::Node();
-            parse(script);
-            Module1.xq(script.Next, "");
-            run(script.Next);
-            m_sr.Close();
-            if (m_sw != null)
+            try
             {
-                m_sw.Close();
+                // A script with an invalid line is not run at all.
+                parsed = parse(script);
+                if (parsed)
+                {
+                    Module1.xq(script.Next, "");
+                    run(script.Next);
+                }
             }
-            global::CPopUp.info("Done");
+            finally
+            {
+                m_sr.Close();
+                if (m_sw != null)
+                {
+                    m_sw.Close();
+                }
+            }
+            if (parsed)
+            {
+                global::CPopUp.info("Done");
+            }
         }
 
         /// <summary>
@@ -284,8 +298,7 @@
                         else if (param[0] == "file")
                         {
                             // Opening a new log file closes the previous one. If the new one
-                            // cannot be created, the exception is only printed, and m_log is still
-                            // set with m_sw left on the closed writer.
+                            // cannot be created, the exception is printed and nothing is logged.
                             if (m_sw != null)
                             {
                                 m_sw.Close();
@@ -298,6 +311,7 @@
                             {
                                 e = _e_;
                                 global::System.Console.WriteLine("Exception: ({0})", e);
+                                m_sw = null;
                             }
                             m_log = true;
                         }
@@ -1067,7 +1081,7 @@
             global::Node ret = null;
             ret = new global::Node();
             int delay = ret.Delay;
-            if (parse(param, 1, ref delay) < 0)
+            if (parse(param, 1, ref delay) < 0 || delay < 0)
             {
                 ret = null;
                 return ret;
@@ -1168,11 +1182,10 @@
             timings = new global::System.Int32[5];
             for (i = 0; i < timings.Length; ++i)
             {
-                global::ICmdHandle.parse(param, i + 2, ref timings[i]);
                 // The fourth value (i == 3) may take 0 to 65535, and the others 0 to 255. A
                 // negative number sets high bits, so it is rejected too. For example, 300 fails in
-                // slot 0 but passes in slot 3.
-                if ((timings[i] & (i != 3 ? -256 : -65536)) != 0)
+                // slot 0 but passes in slot 3. A value that is no number is rejected.
+                if (global::ICmdHandle.parse(param, i + 2, ref timings[i]) < 0 || (timings[i] & (i != 3 ? -256 : -65536)) != 0)
                 {
                     result = null;
                     return result;

@@ -95,7 +95,7 @@ public class CDbLornerex
 				m_db[index + 1] = 0;
 				for (j = 0; j < 4; j++)
 				{
-					byt = (index * 4 + j < value.Length) ? value[index * 4 + j] << (j * 8) : 0;
+					byt = (index * 4 + j < value.Length) ? (byte)value[index * 4 + j] << (j * 8) : 0;
 					m_db[index + 1] = (m_db[index + 1] | byt);
 				}
 			}
@@ -636,7 +636,7 @@ public class CDbLornerex
 
 			b = odu_name;
 			for (i = 0; i < b.Length; i++)
-				System.Console.Write("{0}", b[i]);
+				System.Console.Write("{0}", (char)b[i]);
 		}
 		System.Console.WriteLine();
 

@@ -300,7 +300,7 @@ class CFrameSwitchAllOnII : CUbFilterII
 class CFrameChannelChangeII : CUbFilterII
 {
     public CFrameChannelChangeII(UserBandRequest ub)
-        : base(ub, "Channel Change", 0x70, 4, 0, 200, 2250)
+        : base(ub, "Channel Change", 0x70, 4, 0, 200, 2047)
     {
         if (null != ub)
         {
@@ -461,7 +461,7 @@ class CFrameSwitchAllOnPinII : CUbPinFilterII
 class CFrameChannelChangePinII : CUbPinFilterII
 {
     public CFrameChannelChangePinII(UserBandRequest ub)
-        : base(ub, "Channel Change (PIN)", 0x71, 5, 0, 200, 2250)
+        : base(ub, "Channel Change (PIN)", 0x71, 5, 0, 200, 2047)
     {
         if (null != ub)
         {

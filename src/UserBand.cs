@@ -384,8 +384,8 @@ public class UserBandRequest : UserBand
     {
         int[] lo = null;
 
-        // Eight entries indexed by s for positions A and B; s of 8 or more, from position C or D,
-        // is outside this table.
+        // Eight entries indexed by s for positions A and B; for positions C and D, s is masked to
+        // 0..7, which gives the same oscillators.
         lo = new int[8];
         lo[index(POSITION.A, POLARIZATION.VERTICAL, BAND.LOW)] = lo_low;
         lo[index(POSITION.A, POLARIZATION.HORIZONTAL, BAND.LOW)] = lo_low;
@@ -402,7 +402,7 @@ public class UserBandRequest : UserBand
         {
             int delta = 0;
             // E.g. 11000 MHz on a 9750 MHz oscillator gives a 1250 MHz intermediate frequency.
-            delta = m_transponder - lo[s];
+            delta = m_transponder - lo[(int)(s & 7)];
                 
             if (delta < 0)
             {

@@ -110,6 +110,7 @@ namespace MFA3
 
 		private void FrameGen_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			if (e.CloseReason != CloseReason.UserClosing) return;
 			e.Cancel = true;
 			Hide();
 		}

@@ -132,7 +132,8 @@ namespace MFA3
 
 		private void Log_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Cancelling the close keeps the form and its text alive for the next show.
+			// Cancelling the user's close keeps the form and its text alive for the next show.
+			if (e.CloseReason != CloseReason.UserClosing) return;
 			e.Cancel = true;
 			Hide();
 		}

@@ -126,6 +126,7 @@ namespace MFA3
 
 		private void Programmer_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			if (e.CloseReason != CloseReason.UserClosing) return;
 			e.Cancel = true;
 			Hide();
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using MFA3;
 using Xunit;
@@ -40,7 +41,12 @@ public class FormTests
             Assert.Equal(new[] { "Save Configuration" }, popups.ToArray());
             Assert.Contains("[ODU_UB_CSS]", File.ReadAllText(file));
 
-            app.Form.Device.set_Frequency(2, 1800);
+            app.Form.Device.set_Pin(2, 77);
+            string saved = File.ReadAllText(file);
+            popups = Rig.answer(DialogResult.Cancel, file);
+            app.click("File/Save...");
+            Assert.Equal(new[] { "Save Configuration" }, popups.ToArray());
+            Assert.Equal(saved, File.ReadAllText(file));
             app.Form.load_from_file(file);
             Assert.Equal(VIEW.DEVICE_CONFIG, app.Form.View);
             Assert.Equal(image, app.Form.Device.serialize(CDevice.WORKAROUND.NONE));
@@ -114,6 +120,30 @@ public class FormTests
             app.idle();
             UserBand[] bands = (UserBand[])app.field("m_ub");
             Assert.True(bands[2].used);
+        }
+    }
+
+    [Fact]
+    public void Positions_c_and_d_switch_a_band_and_each_moves_alone_when_the_standard_changes()
+    {
+        using (App app = new App())
+        {
+            Rig.answer(DialogResult.No);
+            app.click("Device/User bands");
+            app.idle();
+            CheckedListBox standard = (CheckedListBox)app.field("checkedListBox1");
+            standard.SelectedIndex = 0;
+            DataGridView grid = (DataGridView)app.field("dataGridView5");
+            grid[7, 2].Value = "C";
+            grid[7, 4].Value = "D";
+            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(9, 2) });
+            app.idle();
+            Assert.True(((UserBand[])app.field("m_ub"))[2].used);
+
+            ((CheckBox)app.field("checkBox1")).Checked = true;
+            standard.SelectedIndex = 1;
+            Assert.Equal(new object[] { "A", "A", "A", "A", "B" }, new[] { 0, 1, 2, 3, 4 }.Select(row => grid[7, row].Value));
         }
     }
 

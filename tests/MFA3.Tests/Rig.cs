@@ -39,7 +39,7 @@ class Rig
 
     /// <summary>
     /// Answers each message box that the code opens with the given button, and lists their
-    /// captions; a file dialog gets the file name given and is accepted.
+    /// captions; a file dialog gets the file name given and is accepted, or cancelled on Cancel.
     /// </summary>
     public static List<string> answer(DialogResult result, string file = null)
     {
@@ -55,7 +55,7 @@ class Rig
                 if (form.GetType().Name == "DialogForm")
                 {
                     find<ComboBox>(form, cb => cb.DropDownStyle == ComboBoxStyle.DropDown && cb.GetType() == typeof(ComboBox)).Text = file;
-                    find<Button>(form, b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                    find<Button>(form, b => (result == DialogResult.Cancel) ? b.Text == "Cancel" : b.Text == "Open" || b.Text == "Save").PerformClick();
                 }
                 else
                 {

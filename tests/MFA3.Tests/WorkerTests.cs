@@ -47,6 +47,8 @@ public class WorkerTests
         rig.run(new CRequest(CRequest.TYPE.PROGRAMMER_STATUS));
         Assert.Equal(0, rig.last(CNotifyMsg.TYPE.PROG_FIRMWARE).firmware);
         Assert.Null(rig.last(CNotifyMsg.TYPE.PROG_STATUS));
+        rig.run(new CRequest(CRequest.TYPE.DEVICE_PROBE));
+        Assert.False(rig.last(CNotifyMsg.TYPE.DEV_PROBE).probeData.ping);
     }
 
     [Fact]
@@ -72,6 +74,7 @@ public class WorkerTests
     [Theory]
     [InlineData(5151, CRequest.TYPE.DEVICE_WRITE_CONFIG, CRequest.TYPE.DEVICE_READ_CONFIG)]
     [InlineData(5132, CRequest.TYPE.PROGRAMMER_WRITE_CONFIG, CRequest.TYPE.PROGRAMMER_READ_CONFIG)]
+    [InlineData(5224, CRequest.TYPE.PROGRAMMER_WRITE_CONFIG, CRequest.TYPE.PROGRAMMER_READ_CONFIG)]
     public void A_written_configuration_reads_back_equal(int item, CRequest.TYPE write, CRequest.TYPE read)
     {
         CDevice dev = device(item);
@@ -99,6 +102,12 @@ public class WorkerTests
         Assert.Equal(2, bands[32].idx);
         Assert.Equal(1150, bands[32].t);
         Assert.Equal(3, bands[32].s);
+
+        UserBandRequest high = new UserBandRequest(4);
+        high.used = true;
+        high.t = 2100;
+        rig.run(new CRequest(new UserBandRequest[] { high }));
+        Assert.True(rig.last(CNotifyMsg.TYPE.USER_BAND).ub.used);
     }
 
     [Fact]
@@ -157,5 +166,12 @@ public class WorkerTests
         Assert.Equal(2, Array.FindAll(lines, l => l == "  5 Bytes : 74 FF FF FF FF [OK]").Length);
         Assert.StartsWith("Frame send(BF 04 5A 1D ), receive(15), toggle(True)", lines[lines.Length - 2]);
         Assert.StartsWith("[OK] BF 0F 35 31 35 31", lines[lines.Length - 1]);
+
+        File.WriteAllLines(script, new[] { "pic voltage 13", "pic timings x 2 3 1000 5" });
+        popups = Rig.answer(DialogResult.OK);
+        rig.run(request, new CRequest(CRequest.TYPE.PROGRAMMER_STATUS), new CRequest(CRequest.TYPE.PROGRAMMER_GET_TIMINGS));
+        Assert.Equal(new[] { "Warning" }, popups.ToArray());
+        Assert.True(rig.last(CNotifyMsg.TYPE.PROG_STATUS).status.sta_18V);
+        Assert.NotEqual(0, rig.last(CNotifyMsg.TYPE.PROG_TIMING).timings[0]);
     }
 }
