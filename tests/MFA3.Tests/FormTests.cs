@@ -114,9 +114,7 @@ public class FormTests
             app.idle();
             Assert.Equal(new[] { "Question" }, popups.ToArray());
             DataGridView grid = (DataGridView)app.field("dataGridView5");
-            grid.CurrentCell = grid[9, 2];
-            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(9, 2) });
+            pressApply(grid, 2);
             app.idle();
             UserBand[] bands = (UserBand[])app.field("m_ub");
             Assert.True(bands[2].used);
@@ -136,8 +134,7 @@ public class FormTests
             DataGridView grid = (DataGridView)app.field("dataGridView5");
             grid[7, 2].Value = "C";
             grid[7, 4].Value = "D";
-            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(9, 2) });
+            pressApply(grid, 2);
             app.idle();
             Assert.True(((UserBand[])app.field("m_ub"))[2].used);
 
@@ -200,6 +197,16 @@ public class FormTests
             Assert.Equal("Warning", popups[popups.Count - 1]);
             Assert.DoesNotContain("Frame", AllText((Form)app.field("m_progress")));
         }
+    }
+
+    /// <summary>
+    /// Clicks the Apply button of a row of the user band grid, as a user does.
+    /// </summary>
+    private static void pressApply(DataGridView grid, int row)
+    {
+        grid.CurrentCell = grid[9, row];
+        typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(grid, new object[] { new DataGridViewCellEventArgs(9, row) });
     }
 
     private static string AllText(Control control)
